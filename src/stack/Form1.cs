@@ -1,7 +1,6 @@
 using Microsoft.CSharp;
 using Microsoft.Lync.Model;
 using Microsoft.Lync.Model.Group;
-using Microsoft.Lync.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -48,7 +47,7 @@ namespace FederatedEmailChecker
         {
             try
             {
-                Microsoft.Office.Interop.Outlook.Application app = (Microsoft.Office.Interop.Outlook.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046")));
+                Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.Application();
                 Microsoft.Office.Interop.Outlook.MAPIFolder inbox = app.Session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox) as Microsoft.Office.Interop.Outlook.MAPIFolder;
 
                 SetMaximum(inbox.Items.Count);

@@ -226,21 +226,26 @@ namespace FederatedEmailChecker
         {
         }
 
+        private void FindOrCreateGroup()
+        {
+            group = client.ContactManager.Groups.SingleOrDefault(g => g.Name == GROUP_NAME);
+            if (group == null)
+            {
+                client.ContactManager.BeginAddGroup(GROUP_NAME, GroupCreated, null);
+            }
+
+            while (group == null)
+            {
+                Thread.Sleep(50);
+                group = client.ContactManager.Groups.SingleOrDefault(g => g.Name == GROUP_NAME);
+            }
+        }
+
         private void btnStart_Click(object sender, EventArgs e)
         {
             try
             {
-                group = client.ContactManager.Groups.SingleOrDefault(g => g.Name == GROUP_NAME);
-                if (group == null)
-                {
-                    client.ContactManager.BeginAddGroup(GROUP_NAME, GroupCreated, null);
-                }
-
-                while (group == null)
-                {
-                    Thread.Sleep(50);
-                    group = client.ContactManager.Groups.SingleOrDefault(g => g.Name == GROUP_NAME);
-                }
+                FindOrCreateGroup();
 
                 group.ContactAdded += new EventHandler<GroupMemberChangedEventArgs>(group_ContactAdded);
 
@@ -288,6 +293,7 @@ namespace FederatedEmailChecker
 
         private void btnAddToLync_Click(object sender, EventArgs e)
         {
+            FindOrCreateGroup();
             int count = 0;
             foreach (ListViewItem li in lstContacts.Items)
             {
@@ -295,7 +301,7 @@ namespace FederatedEmailChecker
                 {
                     Contact contact = (Contact)li.Tag;
 
-                    Contact c = client.ContactManager.GetContactByUri(contact.Uri);
+                    Contact c = client.ContactManager.Groups.SelectMany(g => g).FirstOrDefault(x => x.Uri == contact.Uri);
                     if (c == null)
                     {
                         group.BeginAddContact(contact, new AsyncCallback(ContactAdded), li);

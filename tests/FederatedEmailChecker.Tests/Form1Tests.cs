@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Lync.Model;
 using Xunit;
 
 namespace FederatedEmailChecker.Tests
@@ -67,6 +69,28 @@ namespace FederatedEmailChecker.Tests
                     "helpdesk@contoso.com Not Enabled",
                 }, rows);
                 Assert.True(form.Controls["btnAddToLync"].Enabled);
+            }
+        }
+
+        [Fact]
+        public void AddToLync_AddsGreenRowsNotYetInLyncToItsContactList()
+        {
+            using (Form1 form = StartAndWaitForInbox())
+            using (var closeMessage = new Timer { Interval = 100 })
+            {
+                ((Button)form.Controls["btnStart"]).PerformClick();
+                closeMessage.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f != form).ToList().ForEach(f => f.Close());
+                closeMessage.Start();
+                ((Button)form.Controls["btnAddToLync"]).PerformClick();
+
+                var client = (LyncClient)typeof(Form1).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                var groups = client.ContactManager.Groups.Select(g => g.Name + ": " + string.Join(" ", g.Select(c => c.Uri)));
+
+                Assert.Equal(new[]
+                {
+                    "Friends: sip:alice@contoso.com",
+                    "EZ Federation Check: sip:bob@fabrikam.com sip:erin@contoso.com",
+                }, groups);
             }
         }
     }

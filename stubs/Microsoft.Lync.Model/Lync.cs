@@ -29,7 +29,6 @@ namespace Microsoft.Lync.Model
 
     public class ContactManager
     {
-        private readonly Dictionary<string, UnifiedCommunicationType> known = new Dictionary<string, UnifiedCommunicationType>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Contact> contacts = new Dictionary<string, Contact>(StringComparer.OrdinalIgnoreCase);
         private readonly List<Group.Group> groups = new List<Group.Group>();
 
@@ -38,7 +37,8 @@ namespace Microsoft.Lync.Model
             string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Contacts.txt");
             foreach (string[] fields in File.ReadAllLines(file).Where(l => l.Length > 0).Select(l => l.Split('\t')))
             {
-                known[fields[0]] = (UnifiedCommunicationType)Enum.Parse(typeof(UnifiedCommunicationType), fields[1]);
+                var contact = new Contact(this, fields[0], (UnifiedCommunicationType)Enum.Parse(typeof(UnifiedCommunicationType), fields[1]));
+                contacts[fields[0]] = contact;
                 if (fields.Length > 2 && fields[2].Length > 0)
                 {
                     Group.Group group = groups.SingleOrDefault(g => g.Name == fields[2]);
@@ -47,7 +47,7 @@ namespace Microsoft.Lync.Model
                         group = new Group.Group(fields[2]);
                         groups.Add(group);
                     }
-                    group.Contacts.Add(GetContactByUri(fields[0]));
+                    group.Contacts.Add(contact);
                 }
             }
         }
@@ -63,8 +63,7 @@ namespace Microsoft.Lync.Model
             Contact contact;
             if (!contacts.TryGetValue(address, out contact))
             {
-                UnifiedCommunicationType type;
-                contact = new Contact(this, address, known.TryGetValue(address, out type) ? type : UnifiedCommunicationType.NotEnabled);
+                contact = new Contact(this, address, UnifiedCommunicationType.NotEnabled);
                 contacts.Add(address, contact);
             }
             return contact;

@@ -1,14 +1,9 @@
-using Microsoft.CSharp;
 using Microsoft.Lync.Model;
 using Microsoft.Lync.Model.Group;
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Drawing;
 using System.Linq;
-using System.Linq.Expressions;
-using System.Net.Mail;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -48,7 +43,7 @@ namespace FederatedEmailChecker
             try
             {
                 Microsoft.Office.Interop.Outlook.Application app = new Microsoft.Office.Interop.Outlook.Application();
-                Microsoft.Office.Interop.Outlook.MAPIFolder inbox = app.Session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox) as Microsoft.Office.Interop.Outlook.MAPIFolder;
+                Microsoft.Office.Interop.Outlook.MAPIFolder inbox = app.Session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
 
                 SetMaximum(inbox.Items.Count);
 
